@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class Catalogue : ScriptableObject
+{
+	public CatalogueEntry[] datasets;
+}
