@@ -201,23 +201,85 @@ public class VarioEditor : MonoBehaviour {
 
     public void Save()
     {
+        if (currentDataFile == "")
+        {
+            SaveAs();
+            return;
+        }
+
+        UpdateData();
+        Store();
     }
 
     public void SaveAs()
     {
+        UpdateData();
+        if (data.name != currentDataFile && System.Array.IndexOf(VarioCustomManager.GetCustomDatasets(), data.name) >= 0)
+        {
+            warningOverlay.Show("Datensatz \"" + data.name + "\" existiert bereits:\nBitte wählen Sie einen neuen Namen!");
+            return;
+        }
 
+        Store();
+    }
+
+    private void Store()
+    {
+        try
+        {
+            VarioCustomManager.Save(data);
+            currentDataFile = data.name;
+            UpdateDatasets();
+        }
+        catch (InvalidNameException)
+        {
+            warningOverlay.Show("Name enthält ungültige Zeichen!\nErlaubt sind Buchstaben, Zahlen, Leerzeichen, \"_\" oder \"-\"");
+        }
     }
 
     public void Load()
     {
+        if (CheckUnsavedChanges())
+        {
+            saveOverlay.okayButton.onClick.RemoveAllListeners();
+            saveOverlay.okayButton.onClick.AddListener(() =>
+            {
+                saveOverlay.Hide();
+                ShowLoadOverlay();
+            });
+            saveOverlay.Show("Es gibt ungespeicherte Änderungen!\nTrotzdem einen anderen Datensatz laden?");
+        }
+        else
+        {
+            ShowLoadOverlay();
+        }
     }
 
     private void ShowLoadOverlay()
     {
+        UpdateDatasets();
+        datasetsOverlay.SetActive(true);
     }
 
     public void Load(string name)
     {
+        data = VarioCustomManager.LoadData(name);
+        currentDataFile = name;
+
+        nrInput.text = data.nr;
+        nameInput.text = data.name;
+
+        exercises = new List<string>(data.exercises);
+        if (exercises.Count == 0) { exercises.Add("________________"); }
+
+        SetBackground(data.background);
+        SetPalette(data.palette);
+        int backgroundIndex = System.Array.FindIndex(backgroundsCatalogue.datasets, d => d.path == data.background);
+        if (backgroundIndex >= 0) { backgroundsList.GetList()[backgroundIndex].GetComponent<CustomToggle>().IsOn = true; }
+        int paletteIndex = System.Array.FindIndex(palettesCatalogue.datasets, d => d.path == data.palette);
+        if (paletteIndex >= 0) { palettesList.GetList()[paletteIndex].GetComponent<CustomToggle>().IsOn = true; }
+        selectedExercise = 0;
+        UpdateExercises();
     }
 
     private VarioCustomData GetNew()
@@ -320,7 +382,7 @@ public class VarioEditor : MonoBehaviour {
 
         if (currentDataFile != "")
         {
-            VarioCustomData last = VarioCustomManager.LoadData(data.name);
+            VarioCustomData last = VarioCustomManager.LoadData(currentDataFile);
             unsaved = !CompareData(data, last);
         }
         else if (data.exercises.Length != 0)
