@@ -16,6 +16,8 @@ using UnityEngine.UI;
 public static class Scenes
 {
     static Dictionary<Type, Component> roots;
+    /// <summary>The objects kept from the scene before, which the table leaves alone.</summary>
+    static List<GameObject> kept;
 
     public static void Register()
     {
@@ -33,6 +35,7 @@ public static class Scenes
     {
         SceneManager.scenes[name] = () =>
         {
+            kept = Engine.roots.ToList();
             roots = types.ToDictionary(t => t, t => new GameObject(t.Name).AddComponent(t));
             GameObject canvas = new GameObject("Canvas");
             canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1920, 1080);
@@ -57,7 +60,7 @@ public static class Scenes
 
     internal static IEnumerable<T> Components<T>()
     {
-        return Engine.SceneObjects().SelectMany(g => g.components.OfType<T>()).ToList();
+        return Engine.SceneObjects().Where(g => !kept.Contains(g.transform.root.gameObject)).SelectMany(g => g.components.OfType<T>()).ToList();
     }
 
     internal static void Fill(Component component)

@@ -32,20 +32,19 @@ namespace UnityEngine
             }
             keys.Clear();
 
-            while (destroyQueue.Count > 0)
+            // Objects destroyed while a scene wakes are gone before anything starts.
+            do
             {
                 List<Object> queue = destroyQueue.ToList();
                 destroyQueue.Clear();
                 foreach (Object o in queue)
                     DestroyNow(o);
-            }
 
-            if (SceneManager.pending != null)
-            {
                 string scene = SceneManager.pending;
                 SceneManager.pending = null;
-                SceneManager.Build(scene);
-            }
+                if (scene != null)
+                    SceneManager.Build(scene);
+            } while (destroyQueue.Count > 0 || SceneManager.pending != null);
 
             StartPass();
         }
@@ -210,7 +209,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
                         continue;
                     if (t.Assembly != engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))
                         continue;
