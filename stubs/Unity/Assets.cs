@@ -278,11 +278,6 @@ namespace UnityEngine
             Prefs[key] = value;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Prefs.ContainsKey(key);
-        }
-
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

@@ -76,11 +76,6 @@ namespace UnityEngine
         {
             return (T)Engine.Clone(original);
         }
-
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original);
-        }
     }
 
     public sealed class GameObject : Object
@@ -160,11 +155,6 @@ namespace UnityEngine
             return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -216,11 +206,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -283,16 +268,6 @@ namespace UnityEngine
         public Transform root
         {
             get { return parentTransform == null ? this : parentTransform.root; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform parent)
