@@ -42,7 +42,7 @@ public class KeyCodeOverlay : Overlay
 		foreach (var line in cbLines)
 		{
 			var match = System.Text.RegularExpressions.Regex.Match(line, @"\s*([a-zA-Z0-9]{5})-([a-zA-Z0-9]{5})-([a-zA-Z0-9]{5})-([a-zA-Z0-9]{5})\s*");
-			if (match.Success)
+			if (match.Groups.Count == 5)
 			{
 				for (int i = 0; i < match.Groups.Count-1; i++)
 				{
@@ -52,7 +52,7 @@ public class KeyCodeOverlay : Overlay
 			else
 			{
 				match = System.Text.RegularExpressions.Regex.Match(line, @"(Name:)?\s*([a-zA-Z0-9-_ ]+)\s*");
-				if (match.Success)
+				if (match.Groups.Count > 1)
 				{
 					nameInput.text = match.Groups[match.Groups.Count-1].Value;
 				}
