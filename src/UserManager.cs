@@ -139,6 +139,6 @@ public class UserManager
 
         var config = DataManager.GetUserConfig(group, user);
         config.userName = newName;
-        DataManager.SetUserConfig(null, user, config);
+        DataManager.SetUserConfig(group, user, config);
     }
 }

@@ -16,9 +16,9 @@ public class VarioPalette : ScriptableObject {
         int iw = Mathf.FloorToInt(image.width * 0.25f);
         int ih = Mathf.FloorToInt(image.height * 0.25f);
 
-        for (int y = 0; y < image.height; y += ih)
+        for (int y = 0; y < ih * 4; y += ih)
         {
-            for (int x = 0; x < image.width; x += iw)
+            for (int x = 0; x < iw * 4; x += iw)
             {
                 Rect rect = new Rect(x, image.height - ih - y, iw, ih);
                 icons.Add(Sprite.Create(image, rect, Vector2.one * 0.5f, 100));

@@ -67,15 +67,16 @@ public class VarioPaletteController : MonoBehaviour
     public void Select(int index)
     {
         VarioField field = positions[index];
+        int value = mentalRotation ? field.GetValue() * 4 : field.GetValue();
 
         if (PaletteSelectionEvent != null)
         {
-            PaletteSelectionEvent(this, new PaletteSelectionEventArgs(field, field.GetValue()));
+            PaletteSelectionEvent(this, new PaletteSelectionEventArgs(field, value));
         }
 
         selectionBorder.position = field.transform.position;
         selectedField = field;
-        selectedIndex = index;
+        selectedIndex = value;
     }
 
     public void SelectValue(int value)
@@ -119,7 +120,10 @@ public class VarioPaletteController : MonoBehaviour
     {
         int first = Mathf.FloorToInt(selectedIndex * 0.25f) * 4;
         selectedIndex = (selectedIndex + 1) % 4 + first;
-        PaletteSelectionEvent(this, new PaletteSelectionEventArgs(null, selectedIndex));
+        if (PaletteSelectionEvent != null)
+        {
+            PaletteSelectionEvent(this, new PaletteSelectionEventArgs(null, selectedIndex));
+        }
     }
 
     public void Shuffle()

@@ -75,6 +75,8 @@ public class JobTests
             Assert.Contains("UserHomeController/usernameLabel: \"Anna\"", shown);
             Assert.Contains("switchUserButton: button; \"Benutzer wechseln\"", shown);
             Assert.Equal("Klasse", UserManager.Group);
+            s.Do("call UserManager.RenameUser Klasse Anna Anni");
+            Assert.Equal(("Anni", null), (DataManager.GetUserConfig("Klasse", "Anna").userName, DataManager.GetUserConfig(null, "Anna").userName));
 
             shown = s.Do("call UserHomeController.OnLogUserOut", "show");
             Assert.DoesNotContain("usernameLabel", shown);
@@ -160,8 +162,9 @@ public class JobTests
 
             s.Do("click VarioController/paletteMR/varioFields[0]", "click VarioController/rightGrid/varioFields[0]",
                 "call VarioPaletteController.Rotate", "call VarioPaletteController.Rotate", "click VarioController/rightGrid/varioFields[2]",
-                "click VarioController/paletteMR/varioFields[1]", "call VarioPaletteController.Rotate", "click VarioController/rightGrid/varioFields[9]");
-            Assert.Contains("VarioController/rightGrid: grid 0_2______5______ (2=Wrong 9=Wrong 14=Missing)", s.Do("call VarioController.Next", "show"));
+                "click VarioController/paletteMR/varioFields[1]", "call VarioPaletteController.Rotate", "click VarioController/rightGrid/varioFields[9]",
+                "call VarioPaletteController.Select 2", "click VarioController/rightGrid/varioFields[3]", "call VarioPaletteController.Rotate", "click VarioController/rightGrid/varioFields[4]");
+            Assert.Contains("VarioController/rightGrid: grid 0_289____5______ (2=Wrong 3=Misplaced 4=Misplaced 9=Wrong 14=Missing)", s.Do("call VarioController.Next", "show"));
         }
     }
 
