@@ -105,7 +105,7 @@ public class VarioStatisticsController : MonoBehaviour
         else
             entries = new VarioStatisticsEntry[0];
 
-        varioStatisticsEntries = new VarioStatisticsEntry[Mathf.Min(500, entries.Length)];
+        varioStatisticsEntries = new VarioStatisticsEntry[Mathf.Min(StatisticsData.MAX_STATISTICS_ENTRIES, entries.Length)];
         for (int i = 0; i < varioStatisticsEntries.Length; i++)
         {
             // Newest entry first
@@ -123,7 +123,7 @@ public class VarioStatisticsController : MonoBehaviour
         else
             entries = new PuzzleStatisticsEntry[0];
 
-        puzzleStatisticsEntries = new PuzzleStatisticsEntry[Mathf.Min(500, entries.Length)];
+        puzzleStatisticsEntries = new PuzzleStatisticsEntry[Mathf.Min(StatisticsData.MAX_STATISTICS_ENTRIES, entries.Length)];
         for (int i = 0; i < puzzleStatisticsEntries.Length; i++)
         {
             // Newest entry first
@@ -156,7 +156,7 @@ public class VarioStatisticsController : MonoBehaviour
             tabs[i].onTurnOn.AddListener(() => OnShowPage(page));
 
             // Hide pages that would be empty
-            bool active = i == 0 || i * ENTRIES_PER_PAGE < Mathf.Min(500, statisticsCount);
+            bool active = i == 0 || i * ENTRIES_PER_PAGE < Mathf.Min(StatisticsData.MAX_STATISTICS_ENTRIES, statisticsCount);
             tabs[i].gameObject.SetActive(active);
         }
 
@@ -170,8 +170,8 @@ public class VarioStatisticsController : MonoBehaviour
         exportButton.gameObject.SetActive(statisticsCount > 0);
 
         // Show counter and indicate when the limit has been reached
-        entryCounterLabel.text = statisticsCount + "/" + 500;
-        entryCounterLabel.color = statisticsCount < 500 ? entryCounterColorOkay : entryCounterColorFull;
+        entryCounterLabel.text = statisticsCount + "/" + StatisticsData.MAX_STATISTICS_ENTRIES;
+        entryCounterLabel.color = statisticsCount < StatisticsData.MAX_STATISTICS_ENTRIES ? entryCounterColorOkay : entryCounterColorFull;
     }
 
     private void DisplayEntries(StatisticsEntry[] entries)
