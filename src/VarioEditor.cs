@@ -59,7 +59,7 @@ public class VarioEditor : MonoBehaviour {
 
         for (int i = 0; i < palettesCatalogue.datasets.Length; i++)
         {
-            RectTransform el = (RectTransform)palettesList.Add(listButtonPrefab);
+            RectTransform el = palettesList.Add(listButtonPrefab);
             int index = i;
             el.GetComponentInChildren<CustomToggle>().onTurnOn.AddListener(delegate { OnPaletteSelected(index); });
             el.GetComponentInChildren<Text>().text = palettesCatalogue.datasets[i].name;
@@ -76,7 +76,7 @@ public class VarioEditor : MonoBehaviour {
 
         for (int i = 0; i < backgroundsCatalogue.datasets.Length; i++)
         {
-            RectTransform el = (RectTransform)backgroundsList.Add(listButtonPrefab);
+            RectTransform el = backgroundsList.Add(listButtonPrefab);
             int index = i;
             el.GetComponentInChildren<CustomToggle>().onTurnOn.AddListener(delegate { OnBackgroundSelected(index); });
             el.GetComponentInChildren<Text>().text = backgroundsCatalogue.datasets[i].name;
@@ -154,7 +154,7 @@ public class VarioEditor : MonoBehaviour {
 
         for (int i = 0; i < datasets.Length; i++)
         {
-            RectTransform el = (RectTransform)datasetsList.Add(listButtonPrefab);
+            RectTransform el = datasetsList.Add(listButtonPrefab);
             int index = i;
             el.GetComponentInChildren<CustomToggle>().onTurnOn.AddListener(delegate { OnDatasetSelected(index); });
             el.GetComponentInChildren<Text>().text = datasets[i];
@@ -169,7 +169,7 @@ public class VarioEditor : MonoBehaviour {
 
         for (int i = 0; i < exercises.Count; i++)
         {
-            RectTransform el = (RectTransform)list.Add(listButtonPrefab);
+            RectTransform el = list.Add(listButtonPrefab);
             int index = i;
             el.GetComponentInChildren<CustomToggle>().onTurnOn.AddListener(delegate { OnExerciseSelected(index); });
             el.GetComponentInChildren<Text>().text = "Aufgabe " + (i+1);

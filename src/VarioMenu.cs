@@ -66,7 +66,7 @@ public class VarioMenu : MonoBehaviour {
         for (int i = 0; i < catalogue.datasets.Length; i++)
         {
             CatalogueEntry entry = catalogue.datasets[i];
-            RectTransform el = (RectTransform)list.Add(listButtonPrefab);
+            RectTransform el = list.Add(listButtonPrefab);
             int index = i;
             el.GetComponentInChildren<CustomToggle>().onTurnOn.AddListener(delegate { OnListEntrySelected(index); });
             el.GetComponentInChildren<Text>().text = entry.nr + "   " + entry.name;
@@ -85,7 +85,7 @@ public class VarioMenu : MonoBehaviour {
         for (int i = 0; i < customDatasets.Length; i++)
         {
             string entry = customDatasets[i];
-            RectTransform el = (RectTransform)customList.Add(listButtonPrefab);
+            RectTransform el = customList.Add(listButtonPrefab);
             int index = i;
             el.GetComponentInChildren<CustomToggle>().onTurnOn.AddListener(delegate { OnListCustomEntrySelected(index); });
             el.GetComponentInChildren<Text>().text = entry;
