@@ -28,13 +28,13 @@ public class PreviewGenerator
 
         for (int i = 0; i < 16; ++i)
         {
-            char _char = exercise[i];
-            if (_char != '_')
+            char c = exercise[i];
+            if (c != '_')
             {
                 int x = i % 4;
                 int y = Mathf.FloorToInt(i / 4);
 
-                int number = System.Convert.ToInt32(_char.ToString(), 16);
+                int number = System.Convert.ToInt32(c.ToString(), 16);
 
                 // Texture rows start at the bottom, so grid row 0 lands at y=450. For example,
                 // tile 6 is x=2, y=1, which gives the block at (300, 300). Each icon's whole

@@ -124,14 +124,14 @@ public class UserMenu : MonoBehaviour
         if (mainController.SelectedGroup == "" || users == null || !users.ContainsKey(mainController.SelectedGroup))
             return;
 
-        string[] _users = users[mainController.SelectedGroup];
+        string[] groupUsers = users[mainController.SelectedGroup];
 
         RectTransform userToSelect = null;
 
         userListView.Clear();
-        for (int i = 0; i < _users.Length; ++i)
+        for (int i = 0; i < groupUsers.Length; ++i)
         {
-            string name = _users[i];
+            string name = groupUsers[i];
             RectTransform newChild = userListView.Add(listButtonPrefab);
             // Scrolls to the selected user only if the login came from this same group, so a user
             // with the same name in another group is not targeted.

@@ -68,16 +68,16 @@ public class UserMenuHome : MonoBehaviour
         if (users == null)
             return;
 
-        string[] _users = UserManager.GetHomeUserNames();
+        string[] userNames = UserManager.GetHomeUserNames();
 
-        for (int i = 0; i < _users.Length; ++i)
+        for (int i = 0; i < userNames.Length; ++i)
         {
-            string _user = users[i];
+            string user = users[i];
 
-            bool isNewUser = string.IsNullOrEmpty(_users[i]);
+            bool isNewUser = string.IsNullOrEmpty(userNames[i]);
             // An empty stored name marks an unused slot. Its button gets the add sprite and 75%
             // opacity.
-            string name = isNewUser ? "Neuer Benutzer..." : _users[i];
+            string name = isNewUser ? "Neuer Benutzer..." : userNames[i];
 
             if (i < userButtons.Length)
             {
@@ -91,7 +91,7 @@ public class UserMenuHome : MonoBehaviour
                 // The closure captures this iteration's locals, so each button keeps its own slot
                 // id and label.
                 userButtons[i].onClick.AddListener(() => {
-                    OnUserSelected(isNewUser, _user, name);
+                    OnUserSelected(isNewUser, user, name);
                 });
             }
         }
