@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of design.md, from the start, through the host's scenes and commands.</summary>
+/// <summary>The program's jobs, each from the start, through the host's scenes and commands.</summary>
 public class JobTests
 {
     const string Grundformen = "VarioMenu/list/listContent/listButtonPrefab(Clone)#0";
@@ -17,7 +17,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_StartAsksForTheKeyThenTheLicenceSetsUpHome()
+    public void StartAsksForTheKeyThenTheLicenceSetsUpHome()
     {
         using (Session s = new Session("Name: Test Schule\nABCDE-FGHIJ-KLMNO-PQRST\n"))
         {
@@ -40,7 +40,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_NoKeyKeepsTheKeyOverlayOpen()
+    public void NoKeyKeepsTheKeyOverlayOpen()
     {
         using (Session s = new Session())
         {
@@ -51,7 +51,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_ProUsersAreCreatedSelectedAndLoggedOff()
+    public void ProUsersAreCreatedSelectedAndLoggedOff()
     {
         using (Session s = new Session().Licensed())
         {
@@ -86,7 +86,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_HomeSlotsGetNamesAndAreRenamed()
+    public void HomeSlotsGetNamesAndAreRenamed()
     {
         using (Session s = new Session().Licensed())
         {
@@ -107,7 +107,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_VarioMenuListsDatasetsAndRemembersTheUsersSettings()
+    public void VarioMenuListsDatasetsAndRemembersTheUsersSettings()
     {
         using (Session s = new Session().LoggedIn())
         {
@@ -130,7 +130,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_VarioExerciseMarksCorrectWrongMisplacedAndMissingFields()
+    public void VarioExerciseMarksCorrectWrongMisplacedAndMissingFields()
     {
         using (Session s = new Session())
         {
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_MentalRotationPaletteRotatesTheChosenIcon()
+    public void MentalRotationPaletteRotatesTheChosenIcon()
     {
         using (Session s = new Session())
         {
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_UsersResultIsSavedAfterTenPlacementsWithAWarningAtTheLimit()
+    public void UsersResultIsSavedAfterTenPlacementsWithAWarningAtTheLimit()
     {
         using (Session s = new Session().LoggedIn())
         {
@@ -196,7 +196,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_ResultsShowCountsPaletteStatisticsAndHeatmaps()
+    public void ResultsShowCountsPaletteStatisticsAndHeatmaps()
     {
         using (Session s = new Session())
         {
@@ -225,7 +225,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_PuzzleMenuListsPuzzlesAndStartsTheChosenOne()
+    public void PuzzleMenuListsPuzzlesAndStartsTheChosenOne()
     {
         using (Session s = new Session())
         {
@@ -241,7 +241,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_PuzzleIsTestedAgainstTheImagesTileOrder()
+    public void PuzzleIsTestedAgainstTheImagesTileOrder()
     {
         using (Session s = new Session())
         {
@@ -259,7 +259,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_StatisticsListEntriesNewestFirstWithDetailsAndExport()
+    public void StatisticsListEntriesNewestFirstWithDetailsAndExport()
     {
         using (Session s = new Session().LoggedIn())
         {
@@ -300,7 +300,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_EditorSavesLoadsAndStepsThroughExercises()
+    public void EditorSavesLoadsAndStepsThroughExercises()
     {
         using (Session s = new Session())
         {
@@ -333,7 +333,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_CustomDatasetIsListedPreviewedPlayedAndDeleted()
+    public void CustomDatasetIsListedPreviewedPlayedAndDeleted()
     {
         using (Session s = new Session())
         {
@@ -356,7 +356,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_ControlsAndDemoHomeButtons()
+    public void ControlsAndDemoHomeButtons()
     {
         using (Session s = new Session())
         {
